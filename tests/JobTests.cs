@@ -58,6 +58,7 @@ public class JobTests
         Assert.Matches("anim walk overlay  move walk/0.2/loop .* bubbles False", Read("move 1 0"));
         Assert.Matches("anim idle overlay  move -/.* bubbles False", Read("move 0 0"));
         Assert.Matches("anim swim overlay fadeIn move swim/0.7/loop .* bubbles True fov 59.0", Read("wait 150", "move 1 0"));
+        Assert.Contains("fov 59.2", Read("move 0 0", "water -3")); // widens back both ways
     }
 
     [Fact]

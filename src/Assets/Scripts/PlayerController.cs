@@ -14,6 +14,7 @@ public class PlayerController : MonoBehaviour
     [Header("Field of View")]
 
     [SerializeField] float dynamicFOVTime;
+    float defaultFOV;
 
     [Header("Movement")]
     public float speed;
@@ -54,6 +55,7 @@ public class PlayerController : MonoBehaviour
         rb = GetComponent<Rigidbody>();
         floatcs = GetComponent<Float>();
         canLook = true;
+        defaultFOV = PlayerCamera.fieldOfView;
         quackAction = GetComponent<PlayerInput>().actions["Quack"];
     }
 
@@ -116,6 +118,7 @@ public class PlayerController : MonoBehaviour
                 PA.SetBool("swim", false);
                 PA.SetBool("walk", false);
                 PA.SetBool("idle", true);
+                PlayerCamera.fieldOfView = Mathf.Lerp(PlayerCamera.fieldOfView, defaultFOV, dynamicFOVTime * Time.deltaTime);
                 bubbles.Stop();
                 moveSource.clip = null;
                 moveSource.Stop();
@@ -124,6 +127,7 @@ public class PlayerController : MonoBehaviour
         }
         else
         {
+            PlayerCamera.fieldOfView = Mathf.Lerp(PlayerCamera.fieldOfView, defaultFOV, dynamicFOVTime * Time.deltaTime);
             if (move != new Vector2(0f, 0f))
             {
                 PA.SetBool("swim", false);
