@@ -42,8 +42,7 @@ public class Transform : Component
     public Vector3 position, eulerAngles;
     public Vector2 sizeDelta; // a RectTransform's size: a UI object's position is its centre on the screen
     internal readonly List<Transform> children = new();
-    Transform parentTransform;
-    public Transform parent { get => parentTransform; set { parentTransform = value; value.children.Add(this); } }
+    public Transform parent { get; set { field = value; value.children.Add(this); } }
     public void Rotate(Vector3 eulers) => eulerAngles += eulers;
     public Vector3 TransformDirection(Vector3 d)
     {
