@@ -3,9 +3,9 @@ namespace UnityEngine.Rendering.HighDefinition;
 
 public class WaterSurface : MonoBehaviour
 {
-    public bool ProjectPointOnWaterSurface(WaterSearchParameters wsp, out WaterSearchResult wsr)
+    public bool ProjectPointOnWaterSurface(WaterSearchParameters search, out WaterSearchResult result)
     {
-        wsr = new() { projectedPositionWS = wsp.startPositionWS with { y = transform.position.y } };
+        result = new() { projectedPositionWS = search.startPositionWS with { y = transform.position.y } };
         return true;
     }
 }
