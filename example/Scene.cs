@@ -113,7 +113,7 @@ public class Scene
         return State();
     }
 
-    public string Menu => string.Join(",", new[] { hud.pauseMenu, hud.creditsMenu, hud.controlsMenu }.Where(m => m.activeSelf).Select(m => m.name));
+    public string ShownMenus => string.Join(",", new[] { hud.pauseMenu, hud.creditsMenu, hud.controlsMenu }.Where(m => m.activeSelf).Select(m => m.name));
 
     public string State()
     {
@@ -121,7 +121,7 @@ public class Scene
         var audio = sources.Select(s => $"{s.gameObject.name} {(s.isPlaying ? s.clip?.name : "-")}/{s.volume}{(s.loop ? "/loop" : "")}{(s.oneShot ? "+" + s.oneShot.name : "")}");
         return $"#{Time.frameCount} pos {duck.transform.position} vel {duck.velocity} floating {floater.isFloating} anim {string.Join(",", anim)} overlay {floater.waterAnim.state} {string.Join(" ", audio)}"
             + $" bubbles {player.bubbles.isPlaying} fov {player.PlayerCamera.fieldOfView:0.0} turn {duck.transform.eulerAngles.y:0.#} tilt {player.CameraRig.transform.eulerAngles.x:0.#}"
-            + $" paused {hud.isPaused} time {Time.timeScale} menu {Menu} selected {EventSystem.current.currentSelectedGameObject?.name} cursor {Cursor.lockState} visible {Cursor.visible}";
+            + $" paused {hud.isPaused} time {Time.timeScale} menu {ShownMenus} selected {EventSystem.current.currentSelectedGameObject?.name} cursor {Cursor.lockState} visible {Cursor.visible}";
     }
 
     static void Main()
