@@ -1,4 +1,4 @@
-// The jobs of shared/JOBS.md and their rules, through the example's scene and its state line.
+// What the game does and the rules it rests on, through the example's scene and its state line.
 using System;
 using System.Linq;
 using Xunit;
